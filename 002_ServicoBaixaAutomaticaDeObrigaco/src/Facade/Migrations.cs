@@ -1,0 +1,12 @@
+namespace ServicoBaixaAutomaticaDeObrigacoes.Facade
+{
+  /// <summary>
+  /// Holds no members or behaviour.
+  /// </summary>
+  internal class Migrations
+  {
+    public Migrations()
+    {
+    }
+  }
+}

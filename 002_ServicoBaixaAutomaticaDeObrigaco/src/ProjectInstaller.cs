@@ -1,0 +1,6 @@
+namespace ServicoBaixaAutomaticaDeObrigacoes
+{
+    internal partial class ProjectInstaller : System.Configuration.Install.Installer
+    {
+    }
+}

@@ -28,9 +28,9 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
 
         private static String ObterNomeArquivo()
         {
-            // Resolves next to the running executable, so both programs read the same file only
+            // Resolves in the program's own folder, so both programs read the same file only
             // when installed in one folder.
-            String path = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            String path = AppDomain.CurrentDomain.BaseDirectory;
             String caminho = Path.Combine(path, "ServicoBaixaAutomaticaDeObrigacoes.cfg");
             return caminho;
         }

@@ -31,6 +31,28 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
         }
 
         /// <summary>
+        /// Retorna todo o conteúdo normalizado que vem após a sentença de busca
+        /// </summary>
+        /// <exception cref="NegocioException">Quando a sentença não é encontrada</exception>
+        public static string Capturar(string conteudoOrigem, string sentencaBusca)
+        {
+            conteudoOrigem = Normalizar(conteudoOrigem);
+            sentencaBusca = Normalizar(sentencaBusca);
+            int ie = conteudoOrigem.IndexOf(sentencaBusca);
+            if (ie == -1)
+            {
+                throw new NegocioException($"Não foi encontrada a sentença: {sentencaBusca}");
+            }
+            return conteudoOrigem.Substring(ie + sentencaBusca.Length);
+        }
+
+        private static string Normalizar(string conteudo)
+        {
+            const bool SqueezeWhiteSpaces = true;
+            return conteudo.RemoverQuebraLinha(SqueezeWhiteSpaces).ToLowerInvariant().RemoverAcentos().RemoverEspacosEntrePalavras();
+        }
+
+        /// <summary>
         /// Traduzir código da receita que vem do SEFIN para código DARF
         /// </summary>
         /// <param name="codigoReceita"></param>
@@ -246,11 +268,10 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
             {
                 return retorno;
             }
-            const bool SqueezeWhiteSpaces = true;
             // Both sides are normalized the same way, so matching ignores case, accents, line
             // breaks and repeated spaces; offsets then refer to the normalized text.
-            conteudoOrigem = conteudoOrigem.RemoverQuebraLinha(SqueezeWhiteSpaces).ToLowerInvariant().RemoverAcentos().RemoverEspacosEntrePalavras();
-            sentencaBusca = sentencaBusca.RemoverQuebraLinha(SqueezeWhiteSpaces).ToLowerInvariant().RemoverAcentos().RemoverEspacosEntrePalavras();
+            conteudoOrigem = Normalizar(conteudoOrigem);
+            sentencaBusca = Normalizar(sentencaBusca);
 
             int ie = conteudoOrigem.IndexOf(sentencaBusca);
             if (ie == -1)

@@ -1,6 +1,11 @@
 namespace ServicoBaixaAutomaticaDeObrigacoes
 {
+    [System.ComponentModel.RunInstaller(true)]
     internal partial class ProjectInstaller : System.Configuration.Install.Installer
     {
+        public ProjectInstaller()
+        {
+            InitializeComponent();
+        }
     }
 }

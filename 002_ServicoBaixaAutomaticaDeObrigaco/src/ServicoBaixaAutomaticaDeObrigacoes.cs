@@ -31,8 +31,8 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
 
     public string EndPointAPI
     {
-      get { return "https://api.cytano.online/api"; }
-      // Assignments are ignored; the getter always returns the same endpoint.
+      get { return System.Configuration.ConfigurationManager.AppSettings["EndPointAPI"]; }
+      // Assignments are ignored; the getter always returns the configured endpoint.
       set { }
     }
 
@@ -402,7 +402,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
         RetornoEnvioArquivoDto retorno = null;
         if (retorno == null)
         {
-          using (HttpClient client = new HttpClient { BaseAddress = new Uri("https://api.cytano.online") })
+          using (HttpClient client = new HttpClient { BaseAddress = new Uri(EndPointAPI) })
           {
             // Obter o token Bearer (certifique-se de que TokenCytanoOnline tenha o token apropriado)
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", TokenCytanoOnline);

@@ -307,9 +307,9 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
       int tentativa = 0;
       if (!File.Exists(nomeArquivoOrigem))
         throw new Exception($"O arquivo {nomeArquivoOrigem} não existe mais e não será renomeado para " + nomeArquivoDestino + ".");
-      // The same source and destination is rejected because deleting the destination below would
-      // delete the source.
-      if (Estatico.VerificarSeArquivosEstaoNoMesmoLocal(nomeArquivoOrigem, nomeArquivoDestino))
+      // The same source and destination (full paths, ignoring case) is rejected because deleting
+      // the destination below would delete the source.
+      if (Path.GetFullPath(nomeArquivoOrigem).Equals(Path.GetFullPath(nomeArquivoDestino), StringComparison.OrdinalIgnoreCase))
         throw new Exception($"Arquivo origem e destino são o mesmo {nomeArquivoOrigem} e não pode ser renomeado.");
 
       while (true)

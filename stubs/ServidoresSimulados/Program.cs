@@ -55,14 +55,14 @@ app.MapPost("/api/baixador/add", async (HttpRequest request) =>
     IFormFile arquivo = form.Files["arquivo[0]"];
     string pasta = Path.GetFullPath(plataforma["PastaArquivos"]);
     Directory.CreateDirectory(pasta);
-    using (FileStream destino = File.Create(Path.Combine(pasta, Path.GetFileName(arquivo.FileName))))
+    using (FileStream destino = File.Create(Path.Combine(pasta, Path.GetFileName(form["nome"].ToString()))))
     {
         await arquivo.CopyToAsync(destino);
     }
     string acao = form["NAOBAIXARTAREFA"] == "1" ? "anexado sem baixar a tarefa" : form["avancatarefa"] == "1" ? "anexado e tarefa avançada" : "anexado e tarefa baixada";
     return Results.Json(new
     {
-        message = $"Arquivo {arquivo.FileName} {acao} ({form["assunto"]}, vencimento {form["datavencimento"]}).",
+        message = $"Arquivo {form["nome"]} {acao} ({form["assunto"]}, vencimento {form["datavencimento"]}).",
         dados = new { nomeCliente = cliente["Nome"], nomeTipoDocumento = tipo["Nome"], anomes = form["anomes"].ToString() }
     });
 });

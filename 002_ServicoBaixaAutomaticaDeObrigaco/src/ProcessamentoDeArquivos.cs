@@ -14,7 +14,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
     /// </summary>
     public class ProcessamentoDeArquivos
     {
-        public ResponseProcessamentoDoArquivoNoDalnevia RespostaDalnevia { get; private set; } = new ResponseProcessamentoDoArquivoNoDalnevia();
+        public ResponseProcessamentoDoArquivoNoDalnevia RespostaDalnevia { get; } = new ResponseProcessamentoDoArquivoNoDalnevia();
 
         public string EndPointDalnevia
         {

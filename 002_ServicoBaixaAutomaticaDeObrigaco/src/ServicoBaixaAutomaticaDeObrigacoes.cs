@@ -168,8 +168,8 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
     {
       Log.Information("Processando arquivos na pasta " + Configuracao.PastaLocalMonitoramento);
       // The timer stays stopped for the whole pass and restarts only at the end, so a slow pass
-      // delays the next one instead of overlapping it. An exception that leaves this method skips
-      // the restart.
+      // delays the next one instead of overlapping it. An exception from listing the folder skips
+      // the restart; one from a file is logged and the pass goes on.
       PararTimerSincronismo();
       Configuracao = Configuracao.Carregar(true, true);
 
@@ -209,7 +209,14 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
           novoNomeDoArquivo = arquivoNaLista;
         }
 
-        ProcessarArquivo(novoNomeDoArquivo);
+        try
+        {
+          ProcessarArquivo(novoNomeDoArquivo);
+        }
+        catch (Exception e)
+        {
+          Log.Error($"Erro ao processar o arquivo {novoNomeDoArquivo}.", e);
+        }
       }
 
       if (listaDeArquivosEncontradosParaProcessar.Count == 0)

@@ -55,5 +55,19 @@ namespace ServicoBaixaAutomaticaDeObrigacoes.Tests
             Assert.Equal(3, Directory.GetFiles(Path.Combine(pasta, "Erro")).Length);
             Assert.False(Directory.Exists(Path.Combine(pasta, "Sucesso")));
         }
+
+        [Fact]
+        public void FalhaAoMoverParaErroNaoInterrompeAPassagem()
+        {
+            string pasta = Ambiente.NovaPasta();
+            Ambiente.SalvarConfiguracao(pasta);
+            CriarArquivos(pasta);
+            File.WriteAllText(Path.Combine(pasta, "Erro"), "");
+
+            new ServicoBaixaAutomaticaDeObrigacoes().AtivarMonitoramentoDePasta(true);
+
+            Assert.True(File.Exists(Path.Combine(pasta, "NaoCatalogado", "outro.txt")));
+            Assert.True(File.Exists(Path.Combine(pasta, "darf.pdf")));
+        }
     }
 }

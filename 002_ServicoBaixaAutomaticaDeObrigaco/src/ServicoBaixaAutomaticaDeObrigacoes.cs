@@ -597,7 +597,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
           {
             // The Sucesso subfolder is added only when the destination equals the monitored
             // folder, so successes are not scanned again.
-            if (this.Configuracao.PastaDestinoProcessamento.ToLower().TrimEnd("\\", StringComparison.CurrentCultureIgnoreCase) ==
+            if (pastaDestinoMovimento.ToLower().TrimEnd("\\", StringComparison.CurrentCultureIgnoreCase) ==
                 this.Configuracao.PastaLocalMonitoramento.ToLower()
                   .TrimEnd("\\", StringComparison.CurrentCultureIgnoreCase))
             {

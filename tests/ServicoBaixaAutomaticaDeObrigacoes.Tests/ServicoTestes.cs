@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace ServicoBaixaAutomaticaDeObrigacoes.Tests
@@ -68,6 +70,21 @@ namespace ServicoBaixaAutomaticaDeObrigacoes.Tests
 
             Assert.True(File.Exists(Path.Combine(pasta, "NaoCatalogado", "outro.txt")));
             Assert.True(File.Exists(Path.Combine(pasta, "darf.pdf")));
+        }
+
+        [Fact]
+        public void SemPastaDestinoOSucessoVaiParaASubpastaSucesso()
+        {
+            string pasta = Ambiente.NovaPasta();
+            Configuracao configuracao = Ambiente.SalvarConfiguracao(pasta);
+            configuracao.PastaDestinoProcessamento = null;
+            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServicoBaixaAutomaticaDeObrigacoes.cfg"),
+                JsonConvert.SerializeObject(configuracao));
+            CriarArquivos(pasta);
+
+            new ServicoBaixaAutomaticaDeObrigacoes().AtivarMonitoramentoDePasta(true);
+
+            Assert.True(File.Exists(Path.Combine(pasta, "Sucesso", "Padaria Pao Quente Ltda", "DAS Simples Nacional", "01-2024", "Guia Acme.pdf")));
         }
     }
 }

@@ -644,8 +644,8 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
 
         if (!string.IsNullOrEmpty(prefixoArquivo))
         {
-          // "/" and ":" are replaced because they cannot appear in Windows file names.
-          prefixoArquivo = prefixoArquivo.Replace("/", "_").Replace(":", "_");
+          // "/", ":" and any other character invalid in file names are replaced by "_".
+          prefixoArquivo = string.Join("_", prefixoArquivo.Replace("/", "_").Replace(":", "_").Split(Path.GetInvalidFileNameChars()));
           // The suffix goes before the extension only for .pdf or .PDF names; other extensions
           // keep their name unchanged.
           string nomeArquivoComPrefixo = Path.GetFileName(nomeArquivo

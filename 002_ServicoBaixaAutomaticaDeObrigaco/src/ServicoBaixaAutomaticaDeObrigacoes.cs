@@ -624,9 +624,9 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
                 if (!string.IsNullOrEmpty(retornoBaixa.dados.anomes))
                 {
                   string[] mesano = retornoBaixa.dados.anomes.Split('/');
-                  // The parts are strings, so D2 and D4 do not pad them; "3/2024" gives month "3".
-                  mascaraSalvamento = mascaraSalvamento.Replace("{mes}", string.Format("{0:D2}", mesano[0]));
-                  mascaraSalvamento = mascaraSalvamento.Replace("{ano}", string.Format("{0:D4}", mesano[1]));
+                  // The parts are padded with zeros; "3/2024" gives month "03".
+                  mascaraSalvamento = mascaraSalvamento.Replace("{mes}", mesano[0].PadLeft(2, '0'));
+                  mascaraSalvamento = mascaraSalvamento.Replace("{ano}", mesano[1].PadLeft(4, '0'));
                 }
 
                 pastaDestinoMovimento = Path.Combine(pastaDestinoMovimento, mascaraSalvamento);

@@ -129,7 +129,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
     /// </summary>
     public void AtivarMonitoramentoDePasta(bool processarArquivosNaPasta = true)
     {
-      Configuracao.Carregar(true, true);
+      Configuracao = Configuracao.Carregar(true, true);
       // TempoSincronismo is in seconds; for example 30 gives an interval of 30000 ms.
       _timerSincronismo = new Timer(TimeSpan.FromSeconds(Configuracao.TempoSincronismo).TotalMilliseconds);
       _timerSincronismo.Elapsed += OnTimerVerificadorDeArquivos;

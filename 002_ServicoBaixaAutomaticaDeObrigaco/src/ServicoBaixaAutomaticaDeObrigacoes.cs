@@ -538,7 +538,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
         // Messages containing this alert move the file as a success, with no suffix.
         if (e.Message.ToLower().Contains("alerta ao tentar baixar"))
         {
-          MoverArquivoProcessado(nomeArquivo.RemoverAcentos().RemoverEspacosEntrePalavras(" ", true), false);
+          MoverArquivoProcessado(nomeArquivo.NormalizarNomeDoArquivo(), false);
         }
         else
         {

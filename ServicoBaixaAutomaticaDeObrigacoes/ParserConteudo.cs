@@ -239,7 +239,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
             else
             {
                 // The 11 characters after the label include the separating space, e.g. "
-                // 31/01/2024", and are converted by Classe.ChangeType.
+                // 31/01/2024", and are converted by Conversor.ChangeType.
                 data = Capturar<DateTime>(conteudoOrigem, sentencaBusca, 11, gerarExcecaoSeNaoEncontrar);
             }
             // Without the exception, a label that was not found comes back as MinValue and is
@@ -311,7 +311,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
                 // This throws when fewer than tamanhoApos characters follow the label.
                 informacao = conteudoOrigem.Substring(ie + tamanhoSentenca, tamanhoApos);
             }
-            retorno = (T)Classe.ChangeType(informacao, typeof(T));
+            retorno = (T)Conversor.ChangeType(informacao, typeof(T));
             return retorno;
         }
     }

@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace ServicoBaixaAutomaticaDeObrigacoes
 {
-    public static class Classe
+    public static class Conversor
     {
         /// <summary>
         /// Converte o texto capturado para o tipo pedido, sem espaços nas pontas; datas no formato dd/MM/yyyy.

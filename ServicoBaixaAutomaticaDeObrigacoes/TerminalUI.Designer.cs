@@ -53,7 +53,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
             this.Text = "Monitorando Arquivos";
             this.Activated += new System.EventHandler(this.TerminalUI_Activated);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.TerminalUI_FormClosed);
-            this.Load += new System.EventHandler(this.TerminaoUI_Load);
+            this.Load += new System.EventHandler(this.TerminalUI_Load);
             this.ResumeLayout(false);
         }
 

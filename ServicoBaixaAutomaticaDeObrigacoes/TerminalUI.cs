@@ -21,7 +21,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
             this.iconeNotificacao.Icon = this.Icon;
         }
 
-        private void TerminaoUI_Load(object sender, EventArgs e)
+        private void TerminalUI_Load(object sender, EventArgs e)
         {
             string versao = Aplicacao.ObterNumeroVersao(false);
 

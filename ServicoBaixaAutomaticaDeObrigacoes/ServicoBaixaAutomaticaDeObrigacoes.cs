@@ -368,26 +368,26 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
       string tipoObrigacaoIdentificado = "";
       try
       {
-        ProcessamentoDeArquivos processadorDoNomeDoArquivo = new ProcessamentoDeArquivos();
-        processadorDoNomeDoArquivo.Enviar(nomeArquivo);
-        var resonseBaixador = processadorDoNomeDoArquivo.RespostaDalnevia;
+        ProcessamentoDeArquivos processadorDoArquivo = new ProcessamentoDeArquivos();
+        processadorDoArquivo.Enviar(nomeArquivo);
+        var respostaDalnevia = processadorDoArquivo.RespostaDalnevia;
 
-        Log.AdicionarLinhasAoRelatorio(resonseBaixador.Relatorio);
+        Log.AdicionarLinhasAoRelatorio(respostaDalnevia.Relatorio);
         Log.AdicionarLinhasAoRelatorio("Identificação concluida.");
 
         // Status 2 means the file was not recognized, which sends it to NaoCatalogado. Status 3
         // carries an error message and sends it to Erro.
-        if (resonseBaixador.Status == 2)
+        if (respostaDalnevia.Status == 2)
         {
           throw new NaoReconhecidoException($"Nenhum processamento foi executado para o arquivo {nomeArquivo}.");
         }
 
-        if (resonseBaixador.Status == 3)
+        if (respostaDalnevia.Status == 3)
         {
-          throw new Exception(resonseBaixador.Mensagem);
+          throw new Exception(respostaDalnevia.Mensagem);
         }
 
-        var dadosProcessados = resonseBaixador.Metadados;
+        var dadosProcessados = respostaDalnevia.Metadados;
 
         string avancarTarefaAoInvesDeBaixar = Configuracao.AvancarTarefaAoInvesDeBaixar ? "1" : "0";
 

@@ -340,7 +340,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
           {
             if (tentativa > numeroDeTentativas)
             {
-              throw new Exception(e.Message + " Por 10 tentativas.");
+              throw new Exception(e.Message + $" Por {numeroDeTentativas} tentativas.");
             }
             else
             {

@@ -95,9 +95,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
         {
             // Under LocalSystem this resolves to that account's profile, not to an interactive
             // user's profile.
-            var m_profileDir = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
-            var broswer_Download_Path = Path.Combine(m_profileDir, "Downloads");
-            return broswer_Download_Path;
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
         }
 
         /// <summary>

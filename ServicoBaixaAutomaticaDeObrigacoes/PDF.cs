@@ -16,7 +16,6 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
         {
             MemoryStream ms = new MemoryStream();
 
-            TextReader reader = new StringReader(html);
             iTextSharp.text.Document document = new iTextSharp.text.Document(iTextSharp.text.PageSize.A3);
             PdfWriter writer = PdfWriter.GetInstance(document, ms);
             iTextSharp.text.html.simpleparser.HTMLWorker worker = new iTextSharp.text.html.simpleparser.HTMLWorker(document);

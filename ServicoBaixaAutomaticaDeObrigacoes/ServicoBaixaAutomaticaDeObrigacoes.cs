@@ -478,7 +478,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
               {
                 try
                 {
-                  retorno = JsonConvert.DeserializeObject<RetornoEnvioArquivoDto>(lastJsonObj.ToString());
+                  retorno = JsonConvert.DeserializeObject<RetornoEnvioArquivoDto>(lastJsonObj);
                 }
                 catch (Exception e)
                 {
@@ -545,7 +545,7 @@ namespace ServicoBaixaAutomaticaDeObrigacoes
           string prefixoArquivo = e.Message;
           if (prefixoArquivo.Contains("Codigo do processo"))
           {
-            prefixoArquivo = tipoObrigacaoIdentificado.ToString() + "-CodigoProcessoNaoCadastrado";
+            prefixoArquivo = tipoObrigacaoIdentificado + "-CodigoProcessoNaoCadastrado";
           }
 
           try
